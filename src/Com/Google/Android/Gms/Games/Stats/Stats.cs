@@ -1,0 +1,18 @@
+using Com.Google.Android.Gms.Common.Api;
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+	public interface Stats
+	{
+		PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+	}
+	
+	/// <summary>
+	/// Because this extends Result, it can be delivered through ResultCallback.
+	/// </summary>
+	public interface Stats_LoadPlayerStatsResult : Result
+	{
+		PlayerStats getPlayerStats();
+	}
+}

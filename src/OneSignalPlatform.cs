@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+// Interface for the layer between Unity C# and the native C-# layer.
+public interface OneSignalPlatform {
+   /// <summary>
+   /// Each platform implements this layer. GetTags and IdsAvailable return nothing, so their
+   /// results must reach callers some other way.
+   /// </summary>
+   void SetLogLevel(OneSignal.LOG_LEVEL logLevel, OneSignal.LOG_LEVEL visualLevel);
+   void RegisterForPushNotifications();
+   void SendTag(string tagName, string tagValue);
+   void SendTags(IDictionary<string, string> tags);
+   void GetTags();
+   void DeleteTag(string key);
+   void DeleteTags(IList<string> keys);
+   void IdsAvailable();
+   void SetSubscription(bool enable);
+   void PostNotification(Dictionary<string, object> data);
+   void SyncHashedEmail(string email);
+   void PromptLocation();
+}
