@@ -1,0 +1,33 @@
+// Stand-in for the Unity engine's social API (UnityEngine.Social, UnityEngine.SocialPlatforms):
+// each call is handed to the active social platform.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        void Authenticate(Action<bool> callback);
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportScore(long score, string board, Action<bool> callback);
+        void ShowLeaderboardUI();
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        public static ISocialPlatform Active { get; set; }
+
+        public static ILocalUser localUser { get { return Active.localUser; } }
+
+        public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
+
+        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
+    }
+}
