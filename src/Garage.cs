@@ -54,16 +54,19 @@ public class Garage : MonoBehaviour {
 	/// </summary>
 	public void BuyBtn(){
 		if (carCount == 1) {
-			// The balance is only compared against the price; this method does not deduct money.
 			if (PlayerPrefs.GetInt ("money") >= 6100) {
+				PlayerPrefs.SetInt ("money", PlayerPrefs.GetInt ("money") - 6100);
 				PlayerPrefs.SetInt ("car" + carCount, 1);
 				PlayerPrefs.Save ();
+				Camera.main.GetComponent<Menu> ().coinText.text = PlayerPrefs.GetInt ("money").ToString ();
 				CheckCar ();
 			}
 		} else if (carCount == 2) {
 			if (PlayerPrefs.GetInt ("money") >= 6000) {
+				PlayerPrefs.SetInt ("money", PlayerPrefs.GetInt ("money") - 6000);
 				PlayerPrefs.SetInt ("car" + carCount, 1);
 				PlayerPrefs.Save ();
+				Camera.main.GetComponent<Menu> ().coinText.text = PlayerPrefs.GetInt ("money").ToString ();
 				CheckCar ();
 			}
 		}

@@ -41,7 +41,7 @@ public class Menu : MonoBehaviour
 
         if (PlayerPrefs.GetInt("firstTime") == 0)
         {
-            PlayerPrefs.SetFloat("car0", 1f);
+            PlayerPrefs.SetInt("car0", 1);
             PlayerPrefs.SetFloat("music", 9f);
             PlayerPrefs.SetFloat("sound", 9f);
             PlayerPrefs.SetInt("control", 0);

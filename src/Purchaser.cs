@@ -136,7 +136,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
             PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + 750);
             PlayerPrefs.Save();
             Debug.Log("750 Coin purchased");
-            GetComponent<Menu>().screens[3].transform.GetChild(13).GetComponent<Text>().text =
+            GetComponent<Menu>().screens[3].transform.GetChild(14).GetComponent<Text>().text =
                 PlayerPrefs.GetInt("money").ToString();
         }
         else if (String.Equals(args.purchasedProduct.definition.id, kProductIDConsumable2,
@@ -146,7 +146,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
             PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + 4000);
             PlayerPrefs.Save();
             Debug.Log("4000 Coin purchased");
-            GetComponent<Menu>().screens[3].transform.GetChild(13).GetComponent<Text>().text =
+            GetComponent<Menu>().screens[3].transform.GetChild(14).GetComponent<Text>().text =
                 PlayerPrefs.GetInt("money").ToString();
         }
         else if (String.Equals(args.purchasedProduct.definition.id, kProductIDConsumable3,
@@ -156,7 +156,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
             PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + 8500);
             PlayerPrefs.Save();
             Debug.Log("8500 Coin purchased");
-            GetComponent<Menu>().screens[3].transform.GetChild(13).GetComponent<Text>().text =
+            GetComponent<Menu>().screens[3].transform.GetChild(14).GetComponent<Text>().text =
                 PlayerPrefs.GetInt("money").ToString();
         }
         else
