@@ -66,6 +66,7 @@ namespace UnityEngine
             if (value == activeSelf) return;
             var before = Host.Behaviours(this, true);
             activeSelf = value;
+            Host.version++;
             Host.SendActiveChanges(before, Host.Behaviours(this, true));
         }
 
@@ -80,6 +81,7 @@ namespace UnityEngine
         {
             c.go = this;
             components.Add(c);
+            Host.version++;
         }
 
         public T GetComponent<T>()
@@ -210,6 +212,7 @@ namespace UnityEngine
                 parentTransform = value;
                 if (value != null) value.children.Add(this);
                 position = world;
+                Host.version++;
             }
         }
 

@@ -27,9 +27,14 @@ namespace UnityEngine
         public Vector3 min { get { return new Vector3(center.x - size.x / 2, center.y - size.y / 2, 0f); } }
         public Vector3 max { get { return new Vector3(center.x + size.x / 2, center.y + size.y / 2, 0f); } }
 
-        internal static Bounds Around(IEnumerable<Vector2> points)
+        internal static Bounds Around(Vector2[] points, Vector2 at)
         {
-            float minX = points.Min(p => p.x), maxX = points.Max(p => p.x), minY = points.Min(p => p.y), maxY = points.Max(p => p.y);
+            float minX = float.MaxValue, maxX = float.MinValue, minY = float.MaxValue, maxY = float.MinValue;
+            foreach (var p in points)
+            {
+                minX = Math.Min(minX, p.x); maxX = Math.Max(maxX, p.x); minY = Math.Min(minY, p.y); maxY = Math.Max(maxY, p.y);
+            }
+            minX += at.x; maxX += at.x; minY += at.y; maxY += at.y;
             return new Bounds { center = new Vector3((minX + maxX) / 2, (minY + maxY) / 2, 0f), size = new Vector3(maxX - minX, maxY - minY, 0f) };
         }
     }
@@ -63,14 +68,14 @@ namespace UnityEngine
     {
         public Vector2[] points;
 
-        public override Bounds bounds { get { return Bounds.Around(points.Select(p => p + Center)); } }
+        public override Bounds bounds { get { return Bounds.Around(points, Center); } }
     }
 
     public class EdgeCollider2D : Collider2D
     {
         public Vector2[] points;
 
-        public override Bounds bounds { get { return Bounds.Around(points.Select(p => p + Center)); } }
+        public override Bounds bounds { get { return Bounds.Around(points, Center); } }
 
         // True where one of the edge's segments crosses the box.
         internal bool Crosses(Bounds box)
@@ -107,6 +112,8 @@ namespace UnityEngine
     public static class Physics2D
     {
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+        static List<Collider2D> colliders;
+        static int collidersVersion = -1;
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Reset()
@@ -123,7 +130,12 @@ namespace UnityEngine
 
         static List<Collider2D> Colliders()
         {
-            return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
+            if (collidersVersion != Host.version)
+            {
+                colliders = Object.FindObjectsOfType<Collider2D>().OrderBy(c => c.gameObject.id).ToList();
+                collidersVersion = Host.version;
+            }
+            return colliders.Where(c => c.enabled).ToList();
         }
 
         static Rigidbody2D Body(Collider2D c)
@@ -197,13 +209,17 @@ namespace UnityEngine
                 else body.position += body.velocity * deltaTime;
                 body.target = null;
             }
-            var colliders = Colliders().OrderBy(c => c.gameObject.id).ToList();
+            var all = Colliders();
+            var boxes = all.Select(c => c.bounds).ToArray();
+            var bodies = all.Select(c => Body(c) != null).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || (Body(a) == null && Body(b) == null)) continue;
+                    Collider2D a = all[i], b = all[j];
+                    Bounds p = boxes[i], q = boxes[j];
+                    if (!(bodies[i] || bodies[j]) || !(p.min.x <= q.max.x && q.min.x <= p.max.x && p.min.y <= q.max.y && q.min.y <= p.max.y)) continue;
+                    if (a.gameObject == b.gameObject) continue;
                     if (ignored.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))) continue;
                     if (!Touch(a, b)) continue;
                     now.Add((a, b));
