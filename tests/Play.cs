@@ -72,7 +72,7 @@ static class Play
     public static void Level(int level, Action storedPrefs = null)
     {
         Start(storedPrefs);
-        Do("click Menu.LevelsBtn", "click Levels.OpenLevel " + level);
+        Do("click Menu.LevelsBtn", "click Levels.OpenLevel " + level, "run 0.02");
     }
 
     // Clears the road of traffic and obstacles, as a test's input.
@@ -83,5 +83,5 @@ static class Play
     }
 
     // Runs the countdown out.
-    public static void PastCountdown() { Assert.True(RunUntil(() => Car != null && !Car.dead, 4f)); }
+    public static void PastCountdown() { Assert.True(RunUntil(() => !Car.dead, 4f)); }
 }
