@@ -201,7 +201,7 @@ public static class Scenes
             controller.deadSound = clip;
             p.cars[i] = car;
 
-            var enemy = Prefab(Kids("Enemy" + (i + 1), null, "Signal0", "Signal1"));
+            var enemy = Prefab(Kids("Enemy" + (i + 1), null, "RightSignal", "LeftSignal"));
             enemy.layer = LayerMask.NameToLayer("Enemy");
             Add<SpriteRenderer>(enemy, 0).enabled = false;
             Add<SpriteRenderer>(enemy, 1).enabled = false;

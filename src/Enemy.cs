@@ -126,7 +126,7 @@ public class Enemy : MonoBehaviour {
                         // Stops and clears the indicator once the side ray hits something.
                         if (hit2dLeft.collider == null)
                         {
-                            xPos += 0.5f * Time.deltaTime;
+                            xPos -= 0.5f * Time.deltaTime;
 
                             transform.GetChild(1).GetComponent<SpriteRenderer>().enabled = true;
                         }
@@ -143,7 +143,7 @@ public class Enemy : MonoBehaviour {
                     {
                         if (hit2dRight.collider == null)
                         {
-                            xPos -= 0.5f * Time.deltaTime;
+                            xPos += 0.5f * Time.deltaTime;
 
                             transform.GetChild(0).GetComponent<SpriteRenderer>().enabled = true;
                         }
