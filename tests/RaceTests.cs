@@ -17,6 +17,7 @@ public class RaceTests
     static Enemy OneCarAhead()
     {
         var ahead = Object.FindObjectsOfType<Enemy>().Where(e => e.transform.position.y > Player.transform.position.y + 3).OrderBy(e => e.transform.position.y).First();
+        Assert.True(ahead.transform.position.y < 30, "the car is on the straight run-in");
         foreach (var enemy in Object.FindObjectsOfType<Enemy>()) if (enemy != ahead) Object.Destroy(enemy.gameObject);
         foreach (var obstacle in GameObject.FindGameObjectsWithTag("Obstacle")) Object.Destroy(obstacle);
         return ahead;
@@ -84,7 +85,6 @@ public class RaceTests
         Run(8);
         Assert.InRange(Car.speed, 10f, 10.1f);
         Assert.Matches("^[1-9][0-9]* KMH$", Text("SpeedText"));
-        // Between the two bends the road is shifted left, so the car steers left first.
         float x = Player.transform.position.x;
         Do("touch left", "run 0.06", "touch off");
         Assert.True(Player.transform.position.x < x - 0.3f);
@@ -127,5 +127,110 @@ public class RaceTests
         Assert.True(RunUntil(() => !Car.force, 1));
         Assert.All(Object.FindObjectsOfType<EdgeCollider2D>(), edge => Assert.True(edge.enabled));
         Assert.InRange(Car.xPos, Car.forcePos - 0.05f, Car.forcePos);
+    }
+
+    [Fact]
+    public void CarHitFromBehindCostsALifeAndCountsACollision()
+    {
+        Level(0);
+        PastCountdown();
+        var ahead = OneCarAhead();
+        Car.xPos = ahead.transform.position.x;
+        Assert.True(RunUntil(() => Car.force, 10));
+        Assert.Equal(2, PlayerPrefs.GetInt("health"));
+        Assert.Equal("x2", Text("HealthText"));
+        Assert.Equal(1, Cam<Game>().collideCount);
+        Assert.NotEqual(0f, Player.transform.rotation.z);
+        Assert.Null(ahead.GetComponent<Animator>().lastTrigger);
+    }
+
+    [Fact]
+    public void CarHitLevelOrAheadExplodesForCoins()
+    {
+        Level(0);
+        PastCountdown();
+        var ahead = OneCarAhead();
+        float lane = ahead.transform.position.x;
+        Car.xPos = lane > 0 ? lane - 0.8f : lane + 0.8f;
+        Assert.True(RunUntil(() => Player.transform.position.y >= ahead.transform.position.y, 20));
+        Car.xPos = lane;
+        Run(0.1f);
+        int coins = ahead.name.Contains("Enemy3") ? 5 : 3;
+        Assert.Equal("explosion", ahead.GetComponent<Animator>().lastTrigger);
+        Assert.Equal(coins, PlayerPrefs.GetInt("money"));
+        Assert.Equal(coins.ToString(), Text("CoinText"));
+        Assert.Equal(3, PlayerPrefs.GetInt("health"));
+        Run(1.1f);
+        Assert.True(ahead == null);
+    }
+
+    [Fact]
+    public void LastLifeLostOnAnObstacleExplodesAndFailsThenRetryRestoresLives()
+    {
+        Level(0, () => { PlayerPrefs.SetInt("firstTime", 1); PlayerPrefs.SetInt("health", 1); });
+        PastCountdown();
+        ClearRoad();
+        var obstacle = Place(Cam<LevelSpawn>().roadObstacles[0], 0f, Player.transform.position.y + 1.5f);
+        Assert.True(RunUntil(() => Car.dead, 5));
+        Assert.Equal(0, PlayerPrefs.GetInt("health"));
+        Assert.Equal("x0", Car.healthText.text);
+        Assert.Equal("explosion", Player.GetComponent<Animator>().lastTrigger);
+        Assert.True(obstacle.GetComponent<CircleCollider2D>().isTrigger);
+        Assert.True(Find("FailedScreen").activeSelf);
+        Do("click Game.RetryBtn", "run 0.02");
+        Assert.Equal("x3", Text("HealthText"));
+        Assert.Equal(3, PlayerPrefs.GetInt("health"));
+        Assert.Equal(3, PlayerPrefs.GetInt("health"));
+    }
+
+    [Fact]
+    public void TrafficWaitsForTheCountdownThenDrivesAndTwoCarsThatMeetAreRemoved()
+    {
+        Level(0);
+        var car = Object.FindObjectsOfType<Enemy>().First();
+        float y = car.transform.position.y;
+        Run(2);
+        Assert.Equal(y, car.transform.position.y);
+        PastCountdown();
+        Run(1);
+        Assert.Equal(y + 3.5f, car.transform.position.y, 1);
+        var other = Place(car.gameObject, car.transform.position.x, car.transform.position.y + 0.2f);
+        Run(0.1f);
+        Assert.True(car == null && other == null);
+    }
+
+    // A car placed ahead of the player during the countdown, with a blocker driving beside it on
+    // one side (-1 left, 1 right) or none: how far it moves sideways in the race's first seconds,
+    // and whether it signalled.
+    static float LaneChange(int level, int seed, int blockedSide, out bool signalled)
+    {
+        Level(level, () => PlayerPrefs.SetInt("level" + level, 1));
+        UnityEngine.Random.InitState(seed);
+        ClearRoad();
+        var car = Place(Cam<LevelSpawn>().enemys[0], 0f, 1.5f);
+        var blocker = blockedSide == 0 ? null : Place(Cam<LevelSpawn>().roadObstacles[1], 0.6f * blockedSide, 1.5f);
+        PastCountdown();
+        if (blocker != null) blocker.AddComponent<Rigidbody2D>().velocity = new Vector2(0f, 3.5f);
+        bool on = false;
+        float moved = 0f;
+        RunUntil(() =>
+        {
+            on |= car.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled || car.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled;
+            if (System.Math.Abs(car.transform.position.x) > System.Math.Abs(moved)) moved = car.transform.position.x;
+            return false;
+        }, 4f);
+        signalled = on;
+        return moved;
+    }
+
+    [Fact]
+    public void FromLevelTwoTrafficChangesLanesNearThePlayerButNotIntoWhatIsBeside()
+    {
+        int seed = Enumerable.Range(1, 40).First(s => System.Math.Abs(LaneChange(2, s, 0, out _)) > 0.3f);
+        float moved = LaneChange(2, seed, 0, out bool signalled);
+        Assert.True(signalled);
+        Assert.Equal(0f, LaneChange(2, seed, System.Math.Sign(moved), out _), 2);
+        Assert.Equal(0f, LaneChange(1, seed, 0, out signalled), 2);
+        Assert.False(signalled);
     }
 }
