@@ -82,6 +82,18 @@ static class Play
         foreach (var obstacle in GameObject.FindGameObjectsWithTag("Obstacle")) UnityEngine.Object.Destroy(obstacle);
     }
 
+    // The nearest car ahead of the player; the rest of the traffic and the obstacles are cleared.
+    public static Enemy OneCarAhead()
+    {
+        var ahead = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.transform.position.y > Player.transform.position.y + 3).OrderBy(e => e.transform.position.y).First();
+        Assert.True(ahead.transform.position.y < 30, "the car is on the straight run-in");
+        foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Enemy>()) if (enemy != ahead) UnityEngine.Object.Destroy(enemy.gameObject);
+        foreach (var obstacle in GameObject.FindGameObjectsWithTag("Obstacle")) UnityEngine.Object.Destroy(obstacle);
+        return ahead;
+    }
+
+    public static GameObject Place(GameObject prefab, float x, float y) { return UnityEngine.Object.Instantiate(prefab, new Vector2(x, y), Quaternion.identity); }
+
     // Runs the countdown out.
     public static void PastCountdown() { Assert.True(RunUntil(() => !Car.dead, 4f)); }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Play;
@@ -10,18 +9,6 @@ public class RaceTests
     static int Count(string name) { return Object.FindObjectsOfType<GameObject>().Count(go => go.name == name); }
 
     static int Stars() { return Enumerable.Range(1, 3).Count(i => Find("Star" + i + "Image").GetComponent<Image>().sprite == Cam<Game>().starOn); }
-
-    static GameObject Place(GameObject prefab, float x, float y) { return Object.Instantiate(prefab, new Vector2(x, y), Quaternion.identity); }
-
-    // The nearest car ahead of the player; the rest of the traffic and the obstacles are cleared.
-    static Enemy OneCarAhead()
-    {
-        var ahead = Object.FindObjectsOfType<Enemy>().Where(e => e.transform.position.y > Player.transform.position.y + 3).OrderBy(e => e.transform.position.y).First();
-        Assert.True(ahead.transform.position.y < 30, "the car is on the straight run-in");
-        foreach (var enemy in Object.FindObjectsOfType<Enemy>()) if (enemy != ahead) Object.Destroy(enemy.gameObject);
-        foreach (var obstacle in GameObject.FindGameObjectsWithTag("Obstacle")) Object.Destroy(obstacle);
-        return ahead;
-    }
 
     [Fact]
     public void LevelRoadCountdownAndCompletion()
@@ -65,11 +52,13 @@ public class RaceTests
     [Fact]
     public void EveryLevelBuildsItsRoad()
     {
+        float lastFinish = 0f;
         for (int level = 0; level < 15; level++)
         {
             Level(level);
             Run(0.1f);
-            Assert.NotNull(Find("finish"));
+            Assert.True(Find("finish").transform.position.y > lastFinish);
+            lastFinish = Find("finish").transform.position.y;
             Assert.Equal(0f, Find("finish").transform.position.x, 3);
             Assert.Equal(2, Count("energyIcon(Clone)"));
             Assert.Equal(LevelEditor.getRoadGround() == 1, Count("LavaStraight(Clone)") > 0);
@@ -100,6 +89,25 @@ public class RaceTests
         Assert.True(Player.transform.position.x < x - 0.2f);
         Do("touch right", "run 0.1", "touch off");
         Assert.True(Player.transform.position.x < x - 0.2f);
+    }
+
+    [Fact]
+    public void EnergyDrainsAPickupAddsSeventyAndAnEmptyBarFails()
+    {
+        Level(0);
+        PastCountdown();
+        ClearRoad();
+        Run(1);
+        Assert.True(Car.energy < 117f);
+        Assert.Equal(Car.energy, Find("Bar").GetComponent<RectTransform>().sizeDelta.x, 1);
+        Car.energy = 40f;
+        Assert.True(RunUntil(() => Count("energyIcon(Clone)") == 1, 15));
+        Assert.InRange(Car.energy, 80f, 110f);
+        Car.energy = 0.01f;
+        Run(0.1f);
+        Assert.True(Car.dead);
+        Assert.Equal(0f, Car.speed);
+        Assert.True(Find("FailedScreen").activeSelf);
     }
 
     [Fact]
