@@ -54,23 +54,26 @@ public static class Program
         else Console.WriteLine("unknown command: " + line);
     }
 
-    // What a button's OnClick does: calls the public method on the active component of that type,
-    // then the engine runs the frame.
+    // What a button's OnClick does, in the next frame: calls the public method on the active
+    // component of that type; then one more frame shows what it did.
     static void Click(string target, string argument)
     {
-        var parts = target.Split('.');
-        var type = typeof(Menu).Assembly.GetType(parts[0]);
-        var method = type == null || parts.Length != 2 ? null : type.GetMethod(parts[1]);
-        var component = type == null ? null : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType() == type);
-        if (method == null || component == null)
+        Host.Frame(Step, () =>
         {
-            Console.WriteLine("unknown: " + target);
-            return;
-        }
-        var parameters = method.GetParameters();
-        object[] values = parameters.Length == 0 ? new object[0]
-            : new object[] { parameters[0].ParameterType == typeof(int) ? (object)int.Parse(argument ?? "0") : argument };
-        Host.Send(component, method.Name, values);
+            var parts = target.Split('.');
+            var type = typeof(Menu).Assembly.GetType(parts[0]);
+            var method = type == null || parts.Length != 2 ? null : type.GetMethod(parts[1]);
+            var component = type == null ? null : UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType() == type);
+            if (method == null || component == null)
+            {
+                Console.WriteLine("unknown: " + target);
+                return;
+            }
+            var parameters = method.GetParameters();
+            object[] values = parameters.Length == 0 ? new object[0]
+                : new object[] { parameters[0].ParameterType == typeof(int) ? (object)int.Parse(argument ?? "0") : argument };
+            Host.Send(component, method.Name, values);
+        });
         Host.Frame(Step);
     }
 

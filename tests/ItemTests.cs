@@ -66,7 +66,7 @@ public class ItemTests
         Run(2);
         Car.energy = 50f;
         Do("click Game.EnergyBtn");
-        Assert.InRange(Car.energy, 116.9f, 117f);
+        Assert.InRange(Car.energy, 116.8f, 117f);
         Assert.Equal(0, PlayerPrefs.GetInt("energy"));
         Assert.Equal("0", Text("EnergyCount"));
         Car.energy = 50f;
@@ -78,7 +78,7 @@ public class ItemTests
         float speed = Car.speed;
         Do("click Game.RefreshBtn");
         Assert.Equal(Cam<LevelSpawn>().currentWay.transform.position.x, Car.xPos);
-        Assert.InRange(Car.speed, speed / 2, speed / 2 + 0.05f);
+        Assert.InRange(Car.speed, speed / 2, speed / 2 + 0.1f);
         Assert.Equal("Refresh", Player.GetComponent<Animator>().lastState);
         var refresh = Find("RefreshBtn").GetComponent<Button>();
         Assert.False(refresh.interactable);
