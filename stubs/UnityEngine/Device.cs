@@ -48,7 +48,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 

@@ -127,7 +127,6 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 
         internal Component Clone() { return (Component)MemberwiseClone(); }
     }
@@ -224,8 +223,6 @@ namespace UnityEngine
                 return new Vector3((float)Math.Cos(a), (float)Math.Sin(a), 0f);
             }
         }
-
-        public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
 

@@ -41,10 +41,9 @@ namespace UnityEngine
 
     public abstract class Collider2D : Behaviour
     {
-        public Vector2 offset;
         public bool isTrigger;
 
-        internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
+        internal Vector2 Center { get { return transform.position; } }
 
         // An axis-aligned box in world space.
         public abstract Bounds bounds { get; }
