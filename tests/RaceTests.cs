@@ -150,6 +150,9 @@ public class RaceTests
         Assert.Equal(1, Cam<Game>().collideCount);
         Assert.NotEqual(0f, Player.transform.rotation.z);
         Assert.Null(ahead.GetComponent<Animator>().lastTrigger);
+        var hit = Place(Cam<LevelSpawn>().enemys[1], Player.transform.position.x, Player.transform.position.y + 0.1f);
+        Run(0.04f);
+        Assert.Equal("explosion", hit.GetComponent<Animator>().lastTrigger);
     }
 
     [Fact]
