@@ -68,7 +68,7 @@ public static class Scenes
         language.arabicText = texts[4]; language.chinaText = texts[5]; language.esText = texts[6]; language.itText = texts[7];
     }
 
-    static GameObject Camera(float y)
+    static GameObject MainCamera(float y)
     {
         var cam = Obj("Main Camera", null);
         cam.tag = "MainCamera";
@@ -93,7 +93,7 @@ public static class Scenes
 
     static void Menu()
     {
-        var cam = Camera(0f);
+        var cam = MainCamera(0f);
         var menu = cam.AddComponent<Menu>();
         cam.AddComponent<Purchaser>();
         var canvas = Obj("Canvas", null);
@@ -274,7 +274,7 @@ public static class Scenes
 
     static void Game()
     {
-        var cam = Camera(3f);
+        var cam = MainCamera(3f);
         var game = cam.AddComponent<Game>();
         var spawn = cam.AddComponent<LevelSpawn>();
         var p = Race();
@@ -334,7 +334,7 @@ public static class Scenes
 
     static void Infinite()
     {
-        var cam = Camera(3f);
+        var cam = MainCamera(3f);
         var infinite = cam.AddComponent<Infinite>();
         var p = Race();
         var canvas = Obj("Canvas", null);

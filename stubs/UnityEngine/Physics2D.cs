@@ -80,7 +80,7 @@ namespace UnityEngine
         internal bool Crosses(Bounds box)
         {
             for (int i = 0; i + 1 < points.Length; i++)
-                if (Physics2D.SegmentEnters(points[i] + Center, points[i + 1] + Center, box, 1f) != null) return true;
+                if (Physics2D.SegmentEnters(points[i] + Center, points[i + 1] + Center, box) != null) return true;
             return false;
         }
     }
@@ -154,7 +154,7 @@ namespace UnityEngine
             {
                 var box = c.bounds;
                 if (origin.x >= box.min.x && origin.x <= box.max.x && origin.y >= box.min.y && origin.y <= box.max.y) continue;
-                float? t = SegmentEnters(origin, origin + direction * distance, box, 1f);
+                float? t = SegmentEnters(origin, origin + direction * distance, box);
                 if (t != null && t.Value < nearest)
                 {
                     nearest = t.Value;
@@ -165,9 +165,9 @@ namespace UnityEngine
         }
 
         // Where (0 to 1) the segment from a to b first enters the box, or null when it misses it.
-        internal static float? SegmentEnters(Vector2 a, Vector2 b, Bounds box, float limit)
+        internal static float? SegmentEnters(Vector2 a, Vector2 b, Bounds box)
         {
-            float t0 = 0f, t1 = limit;
+            float t0 = 0f, t1 = 1f;
             float[] start = { a.x, a.y }, delta = { b.x - a.x, b.y - a.y }, min = { box.min.x, box.min.y }, max = { box.max.x, box.max.y };
             for (int axis = 0; axis < 2; axis++)
             {
