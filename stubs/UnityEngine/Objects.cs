@@ -64,10 +64,10 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == activeSelf) return;
-            var before = Host.Behaviours(this, true);
+            var before = Host.Behaviours(this);
             activeSelf = value;
             Host.version++;
-            Host.SendActiveChanges(before, Host.Behaviours(this, true));
+            Host.SendActiveChanges(before, Host.Behaviours(this));
         }
 
         public T AddComponent<T>() where T : Component, new()
