@@ -75,10 +75,10 @@ static class Play
         Do("click Menu.LevelsBtn", "click Levels.OpenLevel " + level, "run 0.02");
     }
 
-    // Clears the road of traffic and obstacles, as a test's input.
-    public static void ClearRoad()
+    // Clears the road of traffic (but the car kept) and obstacles, as a test's input.
+    public static void ClearRoad(Enemy kept = null)
     {
-        foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Enemy>()) UnityEngine.Object.Destroy(enemy.gameObject);
+        foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Enemy>()) if (enemy != kept) UnityEngine.Object.Destroy(enemy.gameObject);
         foreach (var obstacle in GameObject.FindGameObjectsWithTag("Obstacle")) UnityEngine.Object.Destroy(obstacle);
     }
 
@@ -87,8 +87,7 @@ static class Play
     {
         var ahead = UnityEngine.Object.FindObjectsOfType<Enemy>().Where(e => e.transform.position.y > Player.transform.position.y + 3).OrderBy(e => e.transform.position.y).First();
         Assert.True(ahead.transform.position.y < 30, "the car is on the straight run-in");
-        foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Enemy>()) if (enemy != ahead) UnityEngine.Object.Destroy(enemy.gameObject);
-        foreach (var obstacle in GameObject.FindGameObjectsWithTag("Obstacle")) UnityEngine.Object.Destroy(obstacle);
+        ClearRoad(ahead);
         return ahead;
     }
 
