@@ -118,6 +118,8 @@ public class Enemy : MonoBehaviour {
                     {
                         signal = false;
                         signalTimer = 0;
+                        // No side: the branch below switches the indicators off.
+                        signalSide = 2;
                     }
 
                     //left

@@ -226,12 +226,31 @@ public class RaceTests
         float moved = 0f;
         RunUntil(() =>
         {
-            on |= car.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled || car.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled;
+            on |= Lit(car);
             if (System.Math.Abs(car.transform.position.x) > System.Math.Abs(moved)) moved = car.transform.position.x;
             return false;
         }, 4f);
         signalled = on;
         return moved;
+    }
+
+    static bool Lit(GameObject car) { return car.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled || car.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled; }
+
+    // A car in the right lane that the player passes at full speed in the left lane: where it
+    // ends up, and whether an indicator is still lit when the player is far ahead.
+    static float Passed(int seed, out bool lit)
+    {
+        Level(2, () => PlayerPrefs.SetInt("level2", 1));
+        PastCountdown();
+        ClearRoad();
+        Run(0.1f);
+        UnityEngine.Random.InitState(seed);
+        Car.xPos = -0.8f;
+        Car.speed = 10f;
+        var car = Place(Cam<LevelSpawn>().enemys[0], 0.8f, Player.transform.position.y + 6f);
+        Run(3.5f);
+        lit = Lit(car);
+        return car.transform.position.x;
     }
 
     [Fact]
@@ -243,5 +262,9 @@ public class RaceTests
         Assert.Equal(0f, LaneChange(2, seed, System.Math.Sign(moved), out _), 2);
         Assert.Equal(0f, LaneChange(1, seed, 0, out signalled), 2);
         Assert.False(signalled);
+
+        seed = Enumerable.Range(1, 40).First(s => Passed(s, out _) < 0f);
+        Passed(seed, out bool lit);
+        Assert.False(lit);
     }
 }
