@@ -174,6 +174,10 @@ public GameObject currentRoad(float carYPos) {
 			 if (bannerView != null) {
             bannerView.Destroy();
         } }
+			 // A recovery left within its 1.5 s loses its coroutine with the scene, so its ignored
+			 // layer pairs are turned back on here.
+			 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Enemy"), false);
+			 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Obstacle"), false);
     }
     private void RequestInterstitial()
     {

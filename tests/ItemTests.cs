@@ -86,6 +86,14 @@ public class ItemTests
         Assert.False(refresh.interactable);
         Run(0.3f);
         Assert.True(refresh.interactable);
+
+        // Left for the menu within the recovery's 1.5 s, the next race's car still hits obstacles.
+        Do("click Game.RefreshBtn", "click Game.PauseBtn", "click Game.MenuBtn", "run 0.02");
+        Do("click Menu.LevelsBtn", "click Levels.OpenLevel 0", "run 0.02");
+        PastCountdown();
+        ClearRoad();
+        Place(Cam<LevelSpawn>().roadObstacles[1], Player.transform.position.x, Player.transform.position.y + 1f);
+        Assert.True(RunUntil(() => Car.force, 3));
     }
 
     [Fact]
