@@ -541,10 +541,13 @@ public class Controller : MonoBehaviour {
             else if (col.gameObject.name.Contains("Obstacle1") || col.gameObject.name.Contains("Obstacle")) {
 
                 //decreases health
-                health--;
+                if (!shield)
+                {
+                    health--;
 
-                PlayerPrefs.SetInt("health", health);
-                PlayerPrefs.Save();
+                    PlayerPrefs.SetInt("health", health);
+                    PlayerPrefs.Save();
+                }
 
                 //gets collided object
                 collidedObj = col.gameObject;
