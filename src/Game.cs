@@ -158,10 +158,10 @@ public class Game : MonoBehaviour {
 			if (startCounter) {
 				if (startTimer > 0) {
 					startTimer -= 1 * Time.deltaTime;
-					// The digit is hidden below 0.4 s so that "0" is never shown; FloorToInt of
-					// 2.7 shows "2".
+					// The digit is hidden below 0.4 s; CeilToInt of 2.7 shows "3", so the count runs
+					// 3, 2, 1.
 					if (startTimer > 0.4f) {
-						screens [1].transform.GetChild (3).GetComponent<Text> ().text = "" + Mathf.FloorToInt (startTimer);
+						screens [1].transform.GetChild (3).GetComponent<Text> ().text = "" + Mathf.CeilToInt (startTimer);
 					} else {
 						screens [1].transform.GetChild (3).gameObject.SetActive (false);
 					}

@@ -196,7 +196,7 @@ public GameObject currentRoad(float carYPos) {
 				if (startTimer > 0) {
 					startTimer -= 1 * Time.deltaTime;
 					if (startTimer > 0.4f) {
-						screens [1].transform.GetChild (2).GetComponent<Text> ().text = "" + Mathf.FloorToInt (startTimer);
+						screens [1].transform.GetChild (2).GetComponent<Text> ().text = "" + Mathf.CeilToInt (startTimer);
 					} else {
 						screens [1].transform.GetChild (2).gameObject.SetActive (false);
 					}

@@ -17,7 +17,7 @@ public class RaceTests
         Assert.NotNull(Find("finish"));
         Assert.Equal(2, Count("energyIcon(Clone)"));
         Run(1);
-        Assert.Equal("1", Text("Countdown"));
+        Assert.Equal("2", Text("Countdown"));
         PastCountdown();
         Assert.Null(Find("Countdown"));
         ClearRoad();
