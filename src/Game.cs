@@ -113,10 +113,13 @@ public class Game : MonoBehaviour {
 	}
 
 	void OnDisable(){
-		// The banner only exists when it was requested at Start, so it is destroyed only when one
-		// was created.
-		if (Application.internetReachability != NetworkReachability.NotReachable && bannerView != null) {
+		// The banner and the interstitial exist only when they were requested at Start, so each is
+		// destroyed only when one was created.
+		if (bannerView != null) {
 			bannerView.Destroy ();
+		}
+		if (interstitial != null) {
+			interstitial.Destroy ();
 		}
 		// A recovery left within its 1.5 s loses its coroutine with the scene, so its ignored layer
 		// pairs are turned back on here.

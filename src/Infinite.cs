@@ -168,12 +168,14 @@ public GameObject currentRoad(float carYPos) {
         bannerView.LoadAd(request);
     }
 		 private void OnDisable () {
-			 // The banner is destroyed only if one was requested, which happens only when a
-			 // connection was present in Start.
-			 if (Application.internetReachability != NetworkReachability.NotReachable) {
+			 // The banner and the interstitial are destroyed only if they were requested, which
+			 // happens only when a connection was present in Start.
 			 if (bannerView != null) {
             bannerView.Destroy();
-        } }
+        }
+			 if (interstitial != null) {
+            interstitial.Destroy();
+        }
 			 // A recovery left within its 1.5 s loses its coroutine with the scene, so its ignored
 			 // layer pairs are turned back on here.
 			 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Enemy"), false);

@@ -46,6 +46,8 @@ namespace GoogleMobileAds.Api
         public bool IsLoaded() { return loaded; }
 
         public void Show() { UnityEngine.Debug.Log("InterstitialAd: shown " + unitId); }
+
+        public void Destroy() { UnityEngine.Debug.Log("InterstitialAd: destroyed " + unitId); }
     }
 
     // Named by src/GoogleMobileAds/Common only; no job calls them.
