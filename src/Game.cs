@@ -265,7 +265,8 @@ public class Game : MonoBehaviour {
 		completed = true;
 
 		// Level 14 is the last, so the level index stops there and the next-level button is
-		// disabled.
+		// disabled once it is completed.
+		bool lastLevel = PlayerPrefs.GetInt ("currentLevel") >= 14;
 		if (PlayerPrefs.GetInt ("currentLevel") < 14) {
 			PlayerPrefs.SetInt ("currentLevel", PlayerPrefs.GetInt ("currentLevel") + 1);
 			PlayerPrefs.SetInt ("level" + PlayerPrefs.GetInt ("currentLevel"), 1);
@@ -280,7 +281,7 @@ public class Game : MonoBehaviour {
 		string seconds = Mathf.Floor (time % 60).ToString ("00");
 		screens [2].transform.GetChild (6).GetChild (1).GetComponent<Text> ().text = minutes + ":" + seconds;
 		screens [2].transform.GetChild (8).GetChild (1).GetComponent<Text> ().text = controller.coin.ToString ();
-		if (PlayerPrefs.GetInt ("currentLevel") >= 14) {
+		if (lastLevel) {
 			screens [2].transform.GetChild (11).GetComponent<Button> ().interactable = false;
 		}
 		// Stars by collisions: 0-1 gives three, 2-3 two, 4-5 one, 6 or more none.
