@@ -230,6 +230,7 @@ public class Enemy : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D col)
     {
         if (col.gameObject.name.Contains("Bullet")) {
+            dead = true;
             rb.velocity = Vector2.zero;
             rb.angularVelocity = 0f;
             GetComponent<Animator>().SetTrigger("explosion");
@@ -241,6 +242,7 @@ public class Enemy : MonoBehaviour {
             //dies only in collision with player if it has force
             if (player.GetComponent<Controller>().force)
             {
+                dead = true;
                 rb.velocity = Vector2.zero;
                 rb.angularVelocity = 0f;
                 GetComponent<Animator>().SetTrigger("explosion");
