@@ -374,6 +374,7 @@ public class Game : MonoBehaviour {
 				shieldTime = 8f;
 			}
 			Obstacles (false);
+			shieldTimer = 0;
 			controller.shield = true;
 			player.GetComponent<BoxCollider2D> ().enabled = false;
 			player.transform.GetChild (1).gameObject.SetActive (true);

@@ -494,6 +494,7 @@ public GameObject currentRoad(float carYPos) {
 				shieldTime = 8;
 			}
 			Obstacles (false);
+			shieldTimer = 0;
 			controller.shield = true;
 			player.GetComponent<BoxCollider2D> ().enabled = false;
 			player.transform.GetChild (1).gameObject.SetActive (true);
