@@ -267,7 +267,7 @@ public class Game : MonoBehaviour {
 		// Level 14 is the last, so the level index stops there and the next-level button is
 		// disabled once it is completed.
 		bool lastLevel = PlayerPrefs.GetInt ("currentLevel") >= 14;
-		if (PlayerPrefs.GetInt ("currentLevel") < 14) {
+		if (!lastLevel) {
 			PlayerPrefs.SetInt ("currentLevel", PlayerPrefs.GetInt ("currentLevel") + 1);
 			PlayerPrefs.SetInt ("level" + PlayerPrefs.GetInt ("currentLevel"), 1);
 			PlayerPrefs.Save ();

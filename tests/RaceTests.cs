@@ -263,8 +263,7 @@ public class RaceTests
         Assert.Equal(0f, LaneChange(1, seed, 0, out signalled), 2);
         Assert.False(signalled);
 
-        seed = Enumerable.Range(1, 40).First(s => Passed(s, out _) < 0f);
-        Passed(seed, out bool lit);
-        Assert.False(lit);
+        var passed = Enumerable.Range(1, 40).Select(s => (x: Passed(s, out bool lit), lit)).First(p => p.x < 0f);
+        Assert.False(passed.lit);
     }
 }
