@@ -351,7 +351,7 @@ public class Game : MonoBehaviour {
 	/// </summary>
 	public void StartGame(GameObject fRoad){
 		finishRoad = fRoad;
-		player = (GameObject)Instantiate (cars [PlayerPrefs.GetInt ("currentCar")], new Vector2 (0f, 0.7f), Quaternion.identity);
+		player = Instantiate (cars [PlayerPrefs.GetInt ("currentCar")], new Vector2 (0f, 0.7f), Quaternion.identity);
 		controller = player.GetComponent<Controller> ();
 		yOffset = transform.position.y - player.transform.position.y;
 		roadSlider.minValue = player.transform.position.y;
@@ -388,7 +388,7 @@ public class Game : MonoBehaviour {
 		// controller is read before the player null check, so this button needs StartGame to have
 		// run first.
 		if (!controller.force && player != null && PlayerPrefs.GetInt ("bullet") > 0 && !pause && !completed && !failed) {
-			GameObject tempBullet = (GameObject)Instantiate (bullet, player.transform.GetChild (0).position, Quaternion.identity);
+			GameObject tempBullet = Instantiate (bullet, player.transform.GetChild (0).position, Quaternion.identity);
 			tempBullet.GetComponent<Bullet> ().player = player;
 			PlayerPrefs.SetInt ("bullet", PlayerPrefs.GetInt ("bullet") - 1);
 			PlayerPrefs.Save ();

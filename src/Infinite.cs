@@ -95,7 +95,7 @@ void Start() {
 			ground.sprite = roadGround;
 		}
 	}
-	player = Instantiate(cars[PlayerPrefs.GetInt("currentCar")], new Vector2 (0,0.7f), Quaternion.identity) as GameObject;
+	player = Instantiate(cars[PlayerPrefs.GetInt("currentCar")], new Vector2 (0,0.7f), Quaternion.identity);
 	// Keeps the camera's vertical gap to the car fixed. The value is measured once, after the car
 	// is spawned at y 0.7.
 	yOffset = transform.position.y-player.transform.position.y;
@@ -284,18 +284,18 @@ public GameObject currentRoad(float carYPos) {
 					randomObj = 2;
 					extraX = -0.3f;
 					if (getRoad == 0) {
-						sRoad = Instantiate (roadNormal[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+						sRoad = Instantiate (roadNormal[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					} else {
-						sRoad = Instantiate (roadLava[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+						sRoad = Instantiate (roadLava[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					}
 					roadCount = 1;
 				} else {
 					randomObj = 3;
 					extraX = 0.3f;
 					if (getRoad == 0) {
-						sRoad = Instantiate (roadNormal[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+						sRoad = Instantiate (roadNormal[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					} else {
-						sRoad = Instantiate (roadLava[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+						sRoad = Instantiate (roadLava[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					}
 					roadCount = 0;
 				}
@@ -304,9 +304,9 @@ public GameObject currentRoad(float carYPos) {
 				spawnCount = 0;
 			} else {
 				if (getRoad == 0) {
-					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
 				} else {
-					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
 				}
 				lastRoad = sRoad.transform;
 				SpawnObstacle(new Vector2 (Random.Range(-0.4f, 0.4f),Random.Range(-0.4f,0.4f)));
@@ -324,23 +324,23 @@ public GameObject currentRoad(float carYPos) {
 			// instead of 3.19, and 0.9 to the left or right to meet its exit.
 			if (lastRoad.name.Contains("N3")) {
 				if (getRoad == 0) {
-					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x - 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x - 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				} else {
-					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x - 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x - 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				}
 				lastRoad = sRoad.transform;
 			} else if (lastRoad.name.Contains("N4")) {
 				if (getRoad == 0) {
-					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x + 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x + 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				} else {
-					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x + 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x + 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				}
 				lastRoad = sRoad.transform;
 			} else {
 				if (getRoad == 0) {
-					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
 				} else {
-					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity) as GameObject;
+					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
 				}
 				lastRoad = sRoad.transform;
 			}
@@ -370,7 +370,7 @@ public GameObject currentRoad(float carYPos) {
 	private void SpawnTree () {
 		int treeStatu = Random.Range (0, 4);
 		if (treeStatu == 2 || treeStatu == 3) {
-			GameObject tree = Instantiate (trees[Random.Range(0, 12)], Vector2.zero, Quaternion.identity) as GameObject;
+			GameObject tree = Instantiate (trees[Random.Range(0, 12)], Vector2.zero, Quaternion.identity);
 			tree.transform.parent = lastRoad;
 			int treeSide = Random.Range(0,3);
 			if (treeSide == 0 || treeSide == 2) {
@@ -410,7 +410,7 @@ public GameObject currentRoad(float carYPos) {
 	private void SpawnObstacle (Vector2 obstaclePosition) {
 		int getRand = Random.Range (0, 11);
 		if (getRand == 1) {
-			GameObject obstacle = Instantiate (obstaclesInRoad[Random.Range(0, 3)], Vector2.zero, Quaternion.identity) as GameObject;
+			GameObject obstacle = Instantiate (obstaclesInRoad[Random.Range(0, 3)], Vector2.zero, Quaternion.identity);
 			obstacle.transform.parent = lastRoad;
 			obstacle.transform.localPosition = obstaclePosition;
 		}
@@ -418,14 +418,14 @@ public GameObject currentRoad(float carYPos) {
 
 	private void SpawnRoadSign () {
 		if (lastRoad.name.Contains ("N3")) {
-			GameObject sign = Instantiate (roadSign, Vector2.zero, Quaternion.identity) as GameObject;
+			GameObject sign = Instantiate (roadSign, Vector2.zero, Quaternion.identity);
 			// The sign goes on the third piece from the top of the list, two behind the new bend,
 			// so it shows before the turn. The list is sorted by height, so this index is the
 			// third-highest piece.
 			sign.transform.parent = allRoads[allRoads.Count-3].transform;
 			sign.transform.localPosition = new Vector2 (-0.8f, 0);
 		} else if (lastRoad.name.Contains ("N4")) {
-			GameObject sign = Instantiate (roadSign, Vector2.zero, Quaternion.identity) as GameObject;
+			GameObject sign = Instantiate (roadSign, Vector2.zero, Quaternion.identity);
 			sign.transform.parent = allRoads[allRoads.Count-3].transform;
 			sign.transform.localPosition = new Vector2 (0.8f, 0);
 		}
@@ -505,7 +505,7 @@ public GameObject currentRoad(float carYPos) {
 	}
 	public void ShootBtn () {
 		if (!controller.force && player != null && PlayerPrefs.GetInt ("bullet") > 0 && !pause && !failed) {
-			GameObject bulletObj = Instantiate (bullet, player.transform.GetChild (0).position, Quaternion.identity) as GameObject;
+			GameObject bulletObj = Instantiate (bullet, player.transform.GetChild (0).position, Quaternion.identity);
 			bulletObj.GetComponent<Bullet> ().player = player;
 			PlayerPrefs.SetInt ("bullet", PlayerPrefs.GetInt ("bullet") - 1);
 			PlayerPrefs.Save ();
