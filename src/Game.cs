@@ -442,13 +442,13 @@ public class Game : MonoBehaviour {
 	/// </summary>
 	IEnumerator EnableCol(){
 		player.GetComponent<Animator> ().Play ("Refresh");
-		int playerMask = LayerMask.NameToLayer("Player");
-		int enemyMask = LayerMask.NameToLayer("Enemy");
-		int obstacleMask = LayerMask.NameToLayer ("Obstacle");
-		Physics2D.IgnoreLayerCollision(playerMask, enemyMask, true);
-		Physics2D.IgnoreLayerCollision(playerMask,obstacleMask,true);
+		int playerLayer = LayerMask.NameToLayer("Player");
+		int enemyLayer = LayerMask.NameToLayer("Enemy");
+		int obstacleLayer = LayerMask.NameToLayer ("Obstacle");
+		Physics2D.IgnoreLayerCollision(playerLayer, enemyLayer, true);
+		Physics2D.IgnoreLayerCollision(playerLayer,obstacleLayer,true);
 		yield return new WaitForSeconds(1.5f);
-		Physics2D.IgnoreLayerCollision(playerMask, enemyMask, false);
-		Physics2D.IgnoreLayerCollision(playerMask,obstacleMask,false);
+		Physics2D.IgnoreLayerCollision(playerLayer, enemyLayer, false);
+		Physics2D.IgnoreLayerCollision(playerLayer,obstacleLayer,false);
 	}
 }

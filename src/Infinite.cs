@@ -546,15 +546,15 @@ public GameObject currentRoad(float carYPos) {
 	}
 	private IEnumerator EnableCol() {
 		player.GetComponent<Animator> ().Play ("Refresh");
-		int playerMask = LayerMask.NameToLayer("Player");
-		int enemyMask = LayerMask.NameToLayer("Enemy");
-		int obstacleMask = LayerMask.NameToLayer("Obstacle");
+		int playerLayer = LayerMask.NameToLayer("Player");
+		int enemyLayer = LayerMask.NameToLayer("Enemy");
+		int obstacleLayer = LayerMask.NameToLayer("Obstacle");
 		// These layer pairs ignore collisions for the whole physics world, not just this car. They
 		// are turned back on after 1.5 scaled seconds, so a pause stretches the window.
-		Physics2D.IgnoreLayerCollision(playerMask,enemyMask,true);
-		Physics2D.IgnoreLayerCollision(playerMask,obstacleMask,true);
+		Physics2D.IgnoreLayerCollision(playerLayer,enemyLayer,true);
+		Physics2D.IgnoreLayerCollision(playerLayer,obstacleLayer,true);
 		yield return new WaitForSeconds(1.5f);
-		Physics2D.IgnoreLayerCollision(playerMask,enemyMask,false);  
-		Physics2D.IgnoreLayerCollision(playerMask,obstacleMask,false);  
+		Physics2D.IgnoreLayerCollision(playerLayer,enemyLayer,false);  
+		Physics2D.IgnoreLayerCollision(playerLayer,obstacleLayer,false);  
 	}
 }
