@@ -226,13 +226,13 @@ public class Game : MonoBehaviour {
 	/// Only obstacles whose names contain Obstacle1 or Obstacle4 have their colliders switched;
 	/// others keep colliding with a shielded car.
 	/// </summary>
-	private void Obstacles(bool statu){
+	private void Obstacles(bool state){
 		GameObject[] obstacle = GameObject.FindGameObjectsWithTag ("Obstacle");
 		foreach (GameObject item in obstacle) {
 			if (item.transform.name.Contains ("Obstacle1")) {
-				item.GetComponent<CircleCollider2D> ().enabled = statu;
+				item.GetComponent<CircleCollider2D> ().enabled = state;
 			} else if (item.transform.name.Contains ("Obstacle4")) {
-				item.GetComponent<PolygonCollider2D> ().enabled = statu;
+				item.GetComponent<PolygonCollider2D> ().enabled = state;
 			}
 		}
 	}

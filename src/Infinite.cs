@@ -24,8 +24,8 @@ public class Infinite : MonoBehaviour
 	public Transform lastRoad;
 	public Image refreshBtn;
 
-	int spawnCount, roadCount,randomObj;
-	float extraX, yOffset, getRoad;
+	int spawnCount, roadCount,bendIndex;
+	float extraX, yOffset, roadType;
 	float shieldTime, shieldTimer, startTimer;
 	float time;
 
@@ -73,8 +73,8 @@ void Start() {
 	GetComponent<AudioSource>().volume = ((PlayerPrefs.GetFloat("music")-1) * 0.0125f);
 	GetComponent<AudioSource>().PlayOneShot (startSound);
 	allRoads = new List<GameObject>();
-	getRoad = Random.Range(0,2);
-	if (getRoad == 0) {
+	roadType = Random.Range(0,2);
+	if (roadType == 0) {
 		roadGround = roadNormalGround[Random.Range(0,3)];
 		road1.SetActive(true);
 		lastRoad = road1.transform.FindChild("start");
@@ -278,24 +278,24 @@ public GameObject currentRoad(float carYPos) {
 		// shifted -0.3 and roadNormal[3] shifted +0.3, so the road drifts back toward the centre
 		// instead of wandering off to one side.
 		if (spawnCount == 3) {
-			int randObs = Random.Range (0, 2);
-			if (randObs == 0) {
+			int randBend = Random.Range (0, 2);
+			if (randBend == 0) {
 				if (roadCount == 0) {
-					randomObj = 2;
+					bendIndex = 2;
 					extraX = -0.3f;
-					if (getRoad == 0) {
-						sRoad = Instantiate (roadNormal[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
+					if (roadType == 0) {
+						sRoad = Instantiate (roadNormal[bendIndex],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					} else {
-						sRoad = Instantiate (roadLava[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
+						sRoad = Instantiate (roadLava[bendIndex],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					}
 					roadCount = 1;
 				} else {
-					randomObj = 3;
+					bendIndex = 3;
 					extraX = 0.3f;
-					if (getRoad == 0) {
-						sRoad = Instantiate (roadNormal[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
+					if (roadType == 0) {
+						sRoad = Instantiate (roadNormal[bendIndex],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					} else {
-						sRoad = Instantiate (roadLava[randomObj],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
+						sRoad = Instantiate (roadLava[bendIndex],new Vector2 (lastRoad.position.x+extraX, lastRoad.position.y + 3.19f), Quaternion.identity);
 					}
 					roadCount = 0;
 				}
@@ -303,7 +303,7 @@ public GameObject currentRoad(float carYPos) {
 				SpawnObstacle(new Vector2 (Random.Range(-0.4f, 0.3f),Random.Range(0,1.5f)));
 				spawnCount = 0;
 			} else {
-				if (getRoad == 0) {
+				if (roadType == 0) {
 					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
 				} else {
 					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
@@ -323,21 +323,21 @@ public GameObject currentRoad(float carYPos) {
 			// A piece named N3 or N4 is taken as twice as tall. The next straight goes 6.39 up
 			// instead of 3.19, and 0.9 to the left or right to meet its exit.
 			if (lastRoad.name.Contains("N3")) {
-				if (getRoad == 0) {
+				if (roadType == 0) {
 					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x - 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				} else {
 					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x - 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				}
 				lastRoad = sRoad.transform;
 			} else if (lastRoad.name.Contains("N4")) {
-				if (getRoad == 0) {
+				if (roadType == 0) {
 					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x + 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				} else {
 					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x + 0.9f, lastRoad.position.y + 6.39f), Quaternion.identity);
 				}
 				lastRoad = sRoad.transform;
 			} else {
-				if (getRoad == 0) {
+				if (roadType == 0) {
 					sRoad = Instantiate (roadNormal[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
 				} else {
 					sRoad = Instantiate (roadLava[1], new Vector2 (lastRoad.position.x, lastRoad.position.y + 3.19f), Quaternion.identity);
@@ -368,8 +368,8 @@ public GameObject currentRoad(float carYPos) {
 	}
 
 	private void SpawnTree () {
-		int treeStatu = Random.Range (0, 4);
-		if (treeStatu == 2 || treeStatu == 3) {
+		int randTree = Random.Range (0, 4);
+		if (randTree == 2 || randTree == 3) {
 			GameObject tree = Instantiate (trees[Random.Range(0, 12)], Vector2.zero, Quaternion.identity);
 			tree.transform.parent = lastRoad;
 			int treeSide = Random.Range(0,3);
@@ -385,7 +385,7 @@ public GameObject currentRoad(float carYPos) {
 
 
 	private void SpawnEnemys () {
-		int getStatu = Random.Range (0, 3);
+		int randEnemy = Random.Range (0, 3);
 		if (lastRoad.transform.name.Contains ("N3") || lastRoad.transform.name.Contains ("N4")) {
 			enemyXPos = new float[3] {
 			lastRoad.transform.position.x - 0.35f,
@@ -399,7 +399,7 @@ public GameObject currentRoad(float carYPos) {
 			lastRoad.transform.position.x + 0.8f,
 		};
 		}
-		if (getStatu == 0) {
+		if (randEnemy == 0) {
 			Instantiate (enemys [2], new Vector2 (enemyXPos [Random.Range (0, 3)], lastRoad.transform.position.y), Quaternion.identity);//move
 		} else {
 			Instantiate (enemys [Random.Range(0, 2)], new Vector2 (enemyXPos [Random.Range (0, 3)], lastRoad.transform.position.y), Quaternion.identity);//stable
@@ -408,8 +408,8 @@ public GameObject currentRoad(float carYPos) {
 
 	//Spawning obstacles
 	private void SpawnObstacle (Vector2 obstaclePosition) {
-		int getRand = Random.Range (0, 11);
-		if (getRand == 1) {
+		int randObstacle = Random.Range (0, 11);
+		if (randObstacle == 1) {
 			GameObject obstacle = Instantiate (obstaclesInRoad[Random.Range(0, 3)], Vector2.zero, Quaternion.identity);
 			obstacle.transform.parent = lastRoad;
 			obstacle.transform.localPosition = obstaclePosition;
@@ -512,13 +512,13 @@ public GameObject currentRoad(float carYPos) {
 			screens [1].transform.GetChild (1).GetChild (1).GetComponent<Text> ().text = PlayerPrefs.GetInt ("bullet").ToString ();
 		}
 	}
-	void Obstacles (bool statu) {
+	void Obstacles (bool state) {
 		GameObject[] obstacles = GameObject.FindGameObjectsWithTag ("Obstacle");
 		foreach (GameObject obstacle in obstacles) {
 			if (obstacle.transform.name.Contains ("Obstacle1")) {
-				obstacle.GetComponent<CircleCollider2D> ().enabled = statu;
+				obstacle.GetComponent<CircleCollider2D> ().enabled = state;
 			} else if (obstacle.transform.name.Contains ("Obstacle4")) {
-				obstacle.GetComponent<PolygonCollider2D> ().enabled = statu;
+				obstacle.GetComponent<PolygonCollider2D> ().enabled = state;
 			}
 		}
 	}

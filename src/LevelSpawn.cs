@@ -28,7 +28,7 @@ public class LevelSpawn : MonoBehaviour
 
     public GameObject currentWay;
 
-    GameObject getPlayer;
+    GameObject player;
 
     void Start()
     {
@@ -48,20 +48,20 @@ public class LevelSpawn : MonoBehaviour
 
     public void SetPlayer(GameObject p)
     {
-        getPlayer = p;
+        player = p;
     }
 
 
     private void Update()
     {
-        if (getPlayer != null)
+        if (player != null)
         {
             for (var i = 0; i < allRoads.Count; i++)
             {
-                if (allRoads[i].transform.position.y >= getPlayer.GetComponent<Rigidbody2D>().position.y)
+                if (allRoads[i].transform.position.y >= player.GetComponent<Rigidbody2D>().position.y)
                 {
                     //yol oyuncunun y pozisyonundan büyük
-                    if (allRoads[i].transform.position.y <= getPlayer.GetComponent<Rigidbody2D>().position.y + 0.4f)
+                    if (allRoads[i].transform.position.y <= player.GetComponent<Rigidbody2D>().position.y + 0.4f)
                     {
                         currentWay = allRoads[i];
                     }
@@ -204,17 +204,17 @@ public class LevelSpawn : MonoBehaviour
 
     void SpawnEnemys()
     {
-        int a = UnityEngine.Random.Range(0, 3);
+        int randEnemy = UnityEngine.Random.Range(0, 3);
 
-        float[] nums = { lastRoad.transform.position.x - 0.8f, lastRoad.transform.position.x, lastRoad.transform.position.x + 0.8f };
+        float[] enemyXPos = { lastRoad.transform.position.x - 0.8f, lastRoad.transform.position.x, lastRoad.transform.position.x + 0.8f };
 
-        if (a == 0)
+        if (randEnemy == 0)
         {
-            Instantiate(enemys[2], new Vector2(nums[UnityEngine.Random.Range(0, 3)], lastRoad.transform.position.y), Quaternion.identity);
+            Instantiate(enemys[2], new Vector2(enemyXPos[UnityEngine.Random.Range(0, 3)], lastRoad.transform.position.y), Quaternion.identity);
         }
         else
         {
-            Instantiate(enemys[UnityEngine.Random.Range(0, 2)], new Vector2(nums[UnityEngine.Random.Range(0, 3)], lastRoad.transform.position.y), Quaternion.identity);
+            Instantiate(enemys[UnityEngine.Random.Range(0, 2)], new Vector2(enemyXPos[UnityEngine.Random.Range(0, 3)], lastRoad.transform.position.y), Quaternion.identity);
         }
     }
 
@@ -249,22 +249,22 @@ public class LevelSpawn : MonoBehaviour
 
     void SpawnTree()
     {
-        int rand = UnityEngine.Random.Range(0, 4);
+        int randTree = UnityEngine.Random.Range(0, 4);
 
-        if (rand == 2 || rand == 3)
+        if (randTree == 2 || randTree == 3)
         {
-            GameObject TreeNew = Instantiate(roadTrees[UnityEngine.Random.Range(0, 12)], Vector2.zero, Quaternion.identity);
-            TreeNew.transform.parent = lastRoad.transform;
+            GameObject tree = Instantiate(roadTrees[UnityEngine.Random.Range(0, 12)], Vector2.zero, Quaternion.identity);
+            tree.transform.parent = lastRoad.transform;
 
-            int rand2 = UnityEngine.Random.Range(0, 3);
+            int treeSide = UnityEngine.Random.Range(0, 3);
 
-            if (rand2 == 0 || rand2 == 2)
+            if (treeSide == 0 || treeSide == 2)
             {
-                TreeNew.transform.localPosition = new Vector2(UnityEngine.Random.Range(-1.4f, -0.8f), UnityEngine.Random.Range(-0.5f, 0.5f));
+                tree.transform.localPosition = new Vector2(UnityEngine.Random.Range(-1.4f, -0.8f), UnityEngine.Random.Range(-0.5f, 0.5f));
             }
             else
             {
-                TreeNew.transform.localPosition = new Vector2(UnityEngine.Random.Range(0.8f, 1.4f), UnityEngine.Random.Range(-0.5f, 0.5f));
+                tree.transform.localPosition = new Vector2(UnityEngine.Random.Range(0.8f, 1.4f), UnityEngine.Random.Range(-0.5f, 0.5f));
             }
         }
     }
