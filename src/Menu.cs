@@ -126,9 +126,9 @@ public class Menu : MonoBehaviour
             DateTime olddate = System.Convert.ToDateTime(lastDay);
             DateTime newdate = DateTime.Now;
 
-            TimeSpan different = newdate.Subtract(olddate);
+            TimeSpan difference = newdate.Subtract(olddate);
 
-            if (different.Days >= 1)
+            if (difference.Days >= 1)
             {
                 String lastDays = Convert.ToString(newdate);
 
@@ -250,10 +250,10 @@ public class Menu : MonoBehaviour
         {
             if (success)
             {
-                Social.ReportScore(PlayerPrefs.GetInt("dist"), "YOUR_DISTANCE_LEADERBOARD_ID", (bool successs) =>
+                Social.ReportScore(PlayerPrefs.GetInt("dist"), GPGSIds.leaderboard_distance_leadership, (bool reported) =>
                 {
                 });
-                Social.ReportScore(PlayerPrefs.GetInt("money"), "YOUR_MONEY_LEADERBOARD_ID", (bool successs) =>
+                Social.ReportScore(PlayerPrefs.GetInt("money"), "YOUR_MONEY_LEADERBOARD_ID", (bool reported) =>
                 {
                 });
 
