@@ -593,7 +593,7 @@ public class Controller : MonoBehaviour {
                     transform.rotation = Quaternion.Euler(0f, 0f, 45f);
                 }
 
-                //if it collides with circularr collider (bucket)
+                //if it collides with circle collider (bucket)
                 if (col.gameObject.GetComponent<CircleCollider2D>() != null)
                 { col.gameObject.GetComponent<CircleCollider2D>().isTrigger = true; }
                 //if it collides with polygon collider(construct)
@@ -759,13 +759,13 @@ public class Controller : MonoBehaviour {
     }
 
     //increases money
-    public void IncreaseMoney(int getMoney)
+    public void IncreaseMoney(int amount)
     {
-        coin += getMoney;
+        coin += amount;
 
         // The run's coins go to the on-screen count, and the saved total grows at once so coins
         // survive a failed run.
-        PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + getMoney);
+        PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + amount);
         PlayerPrefs.Save();
 
         coinText.text = coin.ToString();
