@@ -120,10 +120,10 @@ public void SettingsExitBtn () {
 
 public void CheckSound () {
 	AudioSource[] audios = FindObjectsOfType<AudioSource> ();
-	foreach (AudioSource go in audios) {
+	foreach (AudioSource source in audios) {
 		// The camera's source carries the music, so it keeps the lower volume set in Start.
-		if (go.name != "Main Camera") {
-			go.volume = ((PlayerPrefs.GetFloat("sound")-1) * 0.125f);
+		if (source.name != "Main Camera") {
+			source.volume = ((PlayerPrefs.GetFloat("sound")-1) * 0.125f);
 		}
 	} 
 }
@@ -461,8 +461,8 @@ public GameObject currentRoad(float carYPos) {
 			Time.timeScale = 0;
 			pauseScreen.SetActive (true);
 			AudioSource[] audios = FindObjectsOfType<AudioSource> ();
-			foreach (AudioSource go in audios) {
-				go.enabled = false;
+			foreach (AudioSource source in audios) {
+				source.enabled = false;
 			}
 		}
 	}
@@ -471,8 +471,8 @@ public GameObject currentRoad(float carYPos) {
 		Time.timeScale = 1;
 		pause = false;
 		AudioSource[] audios = FindObjectsOfType<AudioSource> ();
-		foreach (AudioSource go in audios) {
-			go.enabled = true;
+		foreach (AudioSource source in audios) {
+			source.enabled = true;
 		}
 	}
 	public void ShopBtn () {
