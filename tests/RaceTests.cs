@@ -191,7 +191,6 @@ public class RaceTests
         Do("click Game.RetryBtn", "run 0.02");
         Assert.Equal("x3", Text("HealthText"));
         Assert.Equal(3, PlayerPrefs.GetInt("health"));
-        Assert.Equal(3, PlayerPrefs.GetInt("health"));
     }
 
     [Fact]
