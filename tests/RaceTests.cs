@@ -255,11 +255,11 @@ public class RaceTests
     [Fact]
     public void FromLevelTwoTrafficChangesLanesNearThePlayerButNotIntoWhatIsBeside()
     {
-        int seed = Enumerable.Range(1, 40).First(s => System.Math.Abs(LaneChange(2, s, 0, out _)) > 0.3f);
-        float moved = LaneChange(2, seed, 0, out bool signalled);
-        Assert.True(signalled);
-        Assert.Equal(0f, LaneChange(2, seed, System.Math.Sign(moved), out _), 2);
-        Assert.Equal(0f, LaneChange(1, seed, 0, out signalled), 2);
+        var changed = Enumerable.Range(1, 40).Select(s => (seed: s, moved: LaneChange(2, s, 0, out bool signalled), signalled))
+            .First(c => System.Math.Abs(c.moved) > 0.3f);
+        Assert.True(changed.signalled);
+        Assert.Equal(0f, LaneChange(2, changed.seed, System.Math.Sign(changed.moved), out _), 2);
+        Assert.Equal(0f, LaneChange(1, changed.seed, 0, out bool signalled), 2);
         Assert.False(signalled);
 
         var passed = Enumerable.Range(1, 40).Select(s => (x: Passed(s, out bool lit), lit)).First(p => p.x < 0f);
